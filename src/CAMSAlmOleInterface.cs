@@ -112,16 +112,13 @@ namespace Welbetor.IA.iPCS.CENTUMVP.ENG.CAMS.CAMSAlmOLEInterface
             this.camOleAlm.Show();
         }
 
-        /// <summary>
-        /// The editor reference is kept after closing, so a later call still passes the null check
-        /// and reaches the closed form.
-        /// </summary>
         public void CloseBuilder()
         {
             if (camOleAlm != null)
             {
                 showWindowDelegate showWindow = new showWindowDelegate(close);
                 this.camOleAlm.Invoke(showWindow);
+                camOleAlm = null;
             }
 
         }
