@@ -115,9 +115,10 @@ namespace Welbetor.IA.iPCS.CENTUMVP.ENG.CAMS.CAMSAlm
             for (int i = 1; i < lines.Length; i++)
             {
                 string[] fields = lines[i].Split(new[] { ',' }, 3);
+                string position = name + " line " + (i + 1);
                 if (fields.Length < 3 || fields[0].Trim() == "")
                 {
-                    return Fail(2, name + " line " + (i + 1), "a line needs a Tag, a Priority and a Comment");
+                    return Fail(2, position, "a line needs a Tag, a Priority and a Comment");
                 }
                 DataRow row = table.Rows.Find(fields[0]);
                 if (row == null || (option & 6) != 4)
@@ -125,7 +126,7 @@ namespace Welbetor.IA.iPCS.CENTUMVP.ENG.CAMS.CAMSAlm
                     int priority = (int)table.Columns["Priority"].DefaultValue;
                     if (!((option & 1) != 0 && fields[1].Trim() == "") && !int.TryParse(fields[1], out priority))
                     {
-                        return Fail(2, name + " line " + (i + 1), "Priority is not an integer: " + fields[1]);
+                        return Fail(2, position, "Priority is not an integer: " + fields[1]);
                     }
                     if (row == null)
                     {
