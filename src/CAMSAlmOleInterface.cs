@@ -77,8 +77,7 @@ namespace Welbetor.IA.iPCS.CENTUMVP.ENG.CAMS.CAMSAlmOLEInterface
         }
         bool open() 
         {
-            bool ret = this.camOleAlm.Open();
-            return ret;
+            return this.camOleAlm.Open();
         }
 
         public bool SaveFile()
@@ -91,8 +90,7 @@ namespace Welbetor.IA.iPCS.CENTUMVP.ENG.CAMS.CAMSAlmOLEInterface
         }
         bool save()
         {
-            bool ret =  this.camOleAlm.Save();
-            return ret;
+            return this.camOleAlm.Save();
         }
 
         public void ShowWindow()
@@ -116,8 +114,7 @@ namespace Welbetor.IA.iPCS.CENTUMVP.ENG.CAMS.CAMSAlmOLEInterface
         {
             if (camOleAlm != null)
             {
-                showWindowDelegate showWindow = new showWindowDelegate(close);
-                this.camOleAlm.Invoke(showWindow);
+                this.camOleAlm.Invoke(new showWindowDelegate(close));
                 camOleAlm = null;
             }
 
@@ -135,7 +132,6 @@ namespace Welbetor.IA.iPCS.CENTUMVP.ENG.CAMS.CAMSAlmOLEInterface
             {
                 // Option bits: 1 = blank as default, 2 = force priority value, 4 = import rather
                 // than save-and-load; for example, blank-as-default plus import gives 1 | 4 = 5.
-                importDelegate import = new importDelegate(this.import);
                 // input flag to judge whether is import operation or save-and-load operation
                 int importOption = 0;
                 if (true == m_bBlankAsDefaultOption)
@@ -152,32 +148,27 @@ namespace Welbetor.IA.iPCS.CENTUMVP.ENG.CAMS.CAMSAlmOLEInterface
                 }
 
                 // Arguments are passed as an object array in delegate order, name then option.
-                return (bool)this.camOleAlm.Invoke(import, new object[] { name, importOption });
+                return (bool)this.camOleAlm.Invoke(new importDelegate(this.import), new object[] { name, importOption });
             }
             return false;
         }
         private bool import(string name, int option)
         {
-            bool ret;
-            ret = camOleAlm.Import(name, option);
-            return ret;
+            return camOleAlm.Import(name, option);
         }
 
         public bool Export(string name)
         {
             if (camOleAlm != null)
             {
-                fileSumPortDelegate export = new fileSumPortDelegate(this.export);
-                return (bool)this.camOleAlm.Invoke(export, new object[] { name });
+                return (bool)this.camOleAlm.Invoke(new fileSumPortDelegate(this.export), new object[] { name });
             }
             return false;
 
         }
         private bool export(string name)
         {
-            bool ret;
-            ret = camOleAlm.Export(name);
-            return ret;
+            return camOleAlm.Export(name);
         }
         /// <summary>
         /// Runs on the calling thread rather than through Invoke; msg is left unchanged when no
