@@ -161,7 +161,7 @@ namespace Welbetor.IA.iPCS.CENTUMVP.ENG.CAMS.CAMSAlmOLEInterface
         {
             if (camOleAlm != null)
             {
-                return (bool)this.camOleAlm.Invoke(new fileSumPortDelegate(this.export), new object[] { name });
+                return (bool)this.camOleAlm.Invoke(new exportDelegate(this.export), new object[] { name });
             }
             return false;
 
@@ -203,7 +203,7 @@ namespace Welbetor.IA.iPCS.CENTUMVP.ENG.CAMS.CAMSAlmOLEInterface
         }
 
         private delegate bool fileOperationDelegate();
-        private delegate bool fileSumPortDelegate(string FileName);
+        private delegate bool exportDelegate(string FileName);
         private delegate void getMsgDelegate(ref string msg);
         private delegate bool importDelegate(string FileName, int option);
         private delegate void showWindowDelegate();
