@@ -97,7 +97,7 @@ namespace Welbetor.IA.iPCS.CENTUMVP.ENG.CAMS.CAMSAlmOLEInterface
         {
             if (camOleAlm != null)
             {
-                this.camOleAlm.Invoke(new showWindowDelegate(show));
+                this.camOleAlm.Invoke(new windowOperationDelegate(show));
             }
         }
 
@@ -114,7 +114,7 @@ namespace Welbetor.IA.iPCS.CENTUMVP.ENG.CAMS.CAMSAlmOLEInterface
         {
             if (camOleAlm != null)
             {
-                this.camOleAlm.Invoke(new showWindowDelegate(close));
+                this.camOleAlm.Invoke(new windowOperationDelegate(close));
                 camOleAlm = null;
             }
 
@@ -198,7 +198,7 @@ namespace Welbetor.IA.iPCS.CENTUMVP.ENG.CAMS.CAMSAlmOLEInterface
         {
             if (camOleAlm != null)
             {
-                camOleAlm.Invoke(new showWindowDelegate(close));
+                camOleAlm.Invoke(new windowOperationDelegate(close));
             }
         }
 
@@ -206,7 +206,7 @@ namespace Welbetor.IA.iPCS.CENTUMVP.ENG.CAMS.CAMSAlmOLEInterface
         private delegate bool exportDelegate(string FileName);
         private delegate void getMsgDelegate(ref string msg);
         private delegate bool importDelegate(string FileName, int option);
-        private delegate void showWindowDelegate();
+        private delegate void windowOperationDelegate();
 
     #endregion
 
